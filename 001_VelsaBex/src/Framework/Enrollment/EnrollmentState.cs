@@ -1,0 +1,11 @@
+namespace Framework.Enrollment
+{
+    public enum EnrollmentState
+    {
+        NOT_STARTED = 0,
+        DISCOVER,
+        AUTHENTICATE,
+        ENROLL,
+        COMPLETE
+    }
+}

@@ -1,0 +1,25 @@
+namespace VelsaBex 
+{
+    using System;
+    using Windows.ApplicationModel;
+    
+    public class AgentProperties
+    {
+        public const long AgentVersionCode = 3;
+
+        private AgentProperties()
+        {
+        }
+
+        public static string GetCurrentAgentVersion()
+        {
+            string Version = string.Format("{0}.{1}.{2}.{3}",
+                                    Package.Current.Id.Version.Major,
+                                    Package.Current.Id.Version.Minor,
+                                    Package.Current.Id.Version.Build,
+                                    Package.Current.Id.Version.Revision);
+            return Version;
+        }
+    }
+    
+}

@@ -1,0 +1,11 @@
+namespace VelsaBex.Models
+{
+    public enum AppPackageStatus
+    {
+        Unknown,
+        New,
+        Update,
+        Installed
+    }
+
+}
