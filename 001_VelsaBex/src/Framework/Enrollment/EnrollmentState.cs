@@ -6,6 +6,18 @@ namespace Framework.Enrollment
         DISCOVER,
         AUTHENTICATE,
         ENROLL,
-        COMPLETE
+        COMPLETE,
+        BLANK = NOT_STARTED,
+        Unenrolled = NOT_STARTED,
+        URL_OBTAINED = DISCOVER,
+        Authenticate = DISCOVER,
+        IDENTITY_AUTHENTICATION_COMPLETE = AUTHENTICATE,
+        DEVICE_ENROLLMENT_COMPLETE = ENROLL,
+        Enroll = ENROLL,
+        DeviceAuthorized = ENROLL,
+        CERTIFICATE_OBTAINED = COMPLETE,
+        Completed = COMPLETE,
+        SendingComplianceList = COMPLETE,
+        EnrollmentCompleted = COMPLETE
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Storage;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace Framework.Utilities
 {

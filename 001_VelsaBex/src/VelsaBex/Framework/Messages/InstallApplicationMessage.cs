@@ -1,7 +1,5 @@
 using Framework.Messages.Payload;
 using System.Threading.Tasks;
-using Windows.UI;
-using Windows.UI.Popups;
 using Framework.AppDebug;
 
 namespace Framework.Messages

@@ -2,7 +2,6 @@ using Framework.AppDebug;
 using Framework.Utilities;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Windows.Security.ExchangeActiveSyncProvisioning;
 
 namespace Framework.Messages.Payload
 {
