@@ -77,9 +77,10 @@ namespace Windows.ApplicationModel.Background
 
     public static class BackgroundExecutionManager
     {
+        /// <summary>Grants access; as on the phone, the answer comes back later, from another thread.</summary>
         public static Task<BackgroundAccessStatus> RequestAccessAsync()
         {
-            return Task.FromResult(BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity);
+            return Task.Run(() => BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity);
         }
     }
 

@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using VelsaBex.Utilities;
 using Framework.AppDebug;
 using Framework.Handlers;
-using Framework.Security;
 using Framework.Utilities;
 using Framework.Enrollment;
 

@@ -51,7 +51,7 @@ namespace VelsaBex.Utilities
         /// <param name="key"> The key.</param>
         /// <param name="buttonOption"> The button option.</param>
         /// <returns> Result of message box ie. OK or Button pressed</returns>
-        public MessageBoxResult ShowErrorMessageForKey(string key, MessageBoxButton buttonOption)
+        public MessageBoxResult ShowErrorMessageForKey(string key, MessageBoxButton buttonOption = MessageBoxButton.OK)
         {
             string message = LocalizationMap.Instance.GetErrorMessageForKey(key);
             string caption = LocalizationMap.Instance.GetErrorCaptionForKey(key);

@@ -1,0 +1,138 @@
+// Part of the Silverlight stand-in: the phone's own side of running the app, as a user drives it (start, type,
+// tap, pick, the back key, a background task's trigger), each step followed by a wait until the app is idle.
+// Used by the text-mode phone and by the tests.
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Xml.Linq;
+using Microsoft.Phone.Controls;
+using Microsoft.Phone.Shell;
+using Windows.ApplicationModel.Background;
+
+namespace PhoneStandIn
+{
+    public static class Phone
+    {
+        private static readonly TimeSpan patience = TimeSpan.FromSeconds(60);
+
+        private static System.Windows.Threading.Dispatcher UI
+        {
+            get { return Deployment.Current.Dispatcher; }
+        }
+
+        /// <summary>False once the back key has closed the app.</summary>
+        public static bool IsRunning { get; private set; }
+
+        public static PhoneApplicationFrame Frame
+        {
+            get { return PhoneApplicationFrame.Root; }
+        }
+
+        public static PhoneApplicationPage Page
+        {
+            get { return Frame.Content as PhoneApplicationPage; }
+        }
+
+        /// <summary>Starts the app as the phone does: creates it, raises Launching, opens the manifest's start page.</summary>
+        public static void Start(Func<Application> createApp)
+        {
+            Do(() =>
+            {
+                Application app = createApp();
+                XDocument manifest = XDocument.Load(app.GetType().Assembly.GetManifestResourceStream("WMAppManifest.xml"));
+                string startPage = manifest.Descendants("DefaultTask").First().Attribute("NavigationPage").Value;
+                PhoneApplicationService.Current.RaiseLaunching();
+                Frame.Navigate(new Uri("/" + startPage, UriKind.Relative));
+                IsRunning = true;
+            });
+        }
+
+        /// <summary>Runs the app's UI work until it is idle.</summary>
+        public static void Do(Action action)
+        {
+            UI.BeginInvoke(action);
+            if (!UI.RunUntilIdle(patience))
+            {
+                throw new TimeoutException("The app did not become idle.");
+            }
+        }
+
+        /// <summary>The named element of the current page.</summary>
+        public static T Find<T>(string name) where T : class
+        {
+            T found = Page == null ? null : Page.FindName(name) as T;
+            if (found == null)
+            {
+                throw new ArgumentException("No " + typeof(T).Name + " named " + name + " on this page.");
+            }
+            return found;
+        }
+
+        public static void Type(string name, string text)
+        {
+            Do(() =>
+            {
+                object box = Find<Control>(name);
+                if (box is PasswordBox password)
+                {
+                    password.Password = text;
+                }
+                else
+                {
+                    ((TextBox)box).Text = text;
+                }
+            });
+        }
+
+        public static void PressEnter(string name)
+        {
+            Do(() => Find<Control>(name).RaiseKeyUp(Key.Enter));
+        }
+
+        /// <summary>Taps the named button; false when it is disabled or hidden.</summary>
+        public static bool Tap(string name)
+        {
+            bool tapped = false;
+            Do(() => tapped = Find<Button>(name).PerformClick());
+            return tapped;
+        }
+
+        public static void Pick(string listName, int index)
+        {
+            Do(() =>
+            {
+                LongListSelector list = Find<LongListSelector>(listName);
+                list.SelectedItem = list.ItemsSource.Cast<object>().ElementAt(index);
+            });
+        }
+
+        public static bool TapAppBar(string text)
+        {
+            bool tapped = false;
+            Do(() => tapped = Page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().Single(b => b.Text == text).PerformClick());
+            return tapped;
+        }
+
+        /// <summary>The back key: the app goes back a page or, with none left, closes.</summary>
+        public static void Back()
+        {
+            Do(() => IsRunning = Frame.PressBack());
+        }
+
+        /// <summary>Has the phone run the registered background task as when its trigger fires.</summary>
+        public static void RunTask(string taskName)
+        {
+            BackgroundTaskRegistration registration = BackgroundTaskRegistration.AllTasks.Values.FirstOrDefault(t => t.Name == taskName);
+            if (registration == null)
+            {
+                throw new ArgumentException("No background task " + taskName + " is registered.");
+            }
+            Task run = registration.RunAsync();
+            UI.RunUntil(() => run.IsCompleted, patience);
+            Do(() => run.GetAwaiter().GetResult());
+        }
+    }
+}
