@@ -147,13 +147,13 @@ namespace Framework.Utilities
         // Do customization as required for servicing complete handler.
         private void ServicingCompleteTask_Completed(BackgroundTaskRegistration sender, BackgroundTaskCompletedEventArgs args)
         {
-            ServicingTaskCompleted(sender, args);
+            ServicingTaskCompleted?.Invoke(sender, args);
         }
 
         // Do customization as required for maintenance handler.
         private void MaintenanceTask_Completed(BackgroundTaskRegistration sender, BackgroundTaskCompletedEventArgs args)
         {
-            MaintenanceTaskCompleted(sender, args);
+            MaintenanceTaskCompleted?.Invoke(sender, args);
         }
 
         // Do customization as required for push notification handler.
