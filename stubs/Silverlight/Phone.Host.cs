@@ -2,6 +2,7 @@
 // tap, pick, the back key, a background task's trigger), each step followed by a wait until the app is idle.
 // Used by the text-mode phone and by the tests.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -114,6 +115,32 @@ namespace PhoneStandIn
             bool tapped = false;
             Do(() => tapped = Page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().Single(b => b.Text == text).PerformClick());
             return tapped;
+        }
+
+        /// <summary>Each item of the list as its item template shows it: the texts of its text blocks.</summary>
+        public static IEnumerable<string[]> Items(LongListSelector list)
+        {
+            foreach (object item in list.ItemsSource ?? new object[0])
+            {
+                var view = (FrameworkElement)list.ItemTemplate.LoadContent();
+                view.DataContext = item;
+                yield return Texts(view).ToArray();
+            }
+        }
+
+        private static IEnumerable<string> Texts(FrameworkElement element)
+        {
+            if (element is TextBlock block && block.Text.Length > 0)
+            {
+                yield return block.Text;
+            }
+            foreach (FrameworkElement child in element.LogicalChildren.OfType<FrameworkElement>())
+            {
+                foreach (string text in Texts(child))
+                {
+                    yield return text;
+                }
+            }
         }
 
         /// <summary>The back key: the app goes back a page or, with none left, closes.</summary>

@@ -52,28 +52,7 @@ namespace VelsaBex.Tests
         /// <summary>The items of the named list as its item template shows them.</summary>
         protected static string[] Items(string listName)
         {
-            var list = Phone.Find<LongListSelector>(listName);
-            return (list.ItemsSource ?? new object[0]).Cast<object>().Select(item =>
-            {
-                var view = (FrameworkElement)list.ItemTemplate.LoadContent();
-                view.DataContext = item;
-                return string.Join(" ", Texts(view));
-            }).ToArray();
-        }
-
-        private static IEnumerable<string> Texts(FrameworkElement element)
-        {
-            if (element is TextBlock block)
-            {
-                yield return block.Text;
-            }
-            foreach (FrameworkElement child in element.LogicalChildren.OfType<FrameworkElement>())
-            {
-                foreach (string text in Texts(child))
-                {
-                    yield return text;
-                }
-            }
+            return Phone.Items(Phone.Find<LongListSelector>(listName)).Select(texts => string.Join(" ", texts)).ToArray();
         }
 
         /// <summary>Fills in the Discover page for this server and the email, and taps Continue.</summary>
