@@ -3,7 +3,7 @@
 # The phone trusts the server's certificate through SSL_CERT_FILE, as an enrolled phone trusts its MDM server.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build VelsaBex.slnx -v q -nologo 1>&2
+dotnet build VelsaBex.slnx -v q -nologo -clp:ErrorsOnly 1>&2
 url="${VELSABEX_SERVER_URL:-https://localhost:9443}"
 hostport="${url#https://}"
 if ! (exec 3<>"/dev/tcp/${hostport%:*}/${hostport##*:}") 2>/dev/null; then

@@ -139,7 +139,7 @@ quit             leave the phone";
             var launched = Windows.System.Launcher.LaunchedUris;
             for (; shownLaunches < launched.Count; shownLaunches++)
             {
-                Console.WriteLine("launched: " + launched[shownLaunches]);
+                Console.WriteLine("launched: " + launched[shownLaunches].OriginalString);
             }
         }
 

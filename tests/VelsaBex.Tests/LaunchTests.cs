@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Framework.Enrollment;
 using Framework.Utilities;
 using Newtonsoft.Json;
@@ -36,9 +37,9 @@ namespace VelsaBex.Tests
         }
 
         [Fact]
-        public void TheLegacyDataFileIsMigratedAndOpensTheAppsList()
+        public async Task TheLegacyDataFileIsMigratedAndOpensTheAppsList()
         {
-            DataStore.StoreValueInLocalFileAsync("FensaNiaDataFile.txt", "{\"ServerUrl\":\"" + ServerUrl + "\",\"DeviceID\":\"legacy-1\"}").Wait();
+            await DataStore.StoreValueInLocalFileAsync("FensaNiaDataFile.txt", "{\"ServerUrl\":\"" + ServerUrl + "\",\"DeviceID\":\"legacy-1\"}");
             Launch();
             Assert.Equal("AppListPage", Screen);
             var migrated = JsonConvert.DeserializeObject<EnrollmentData>(DataStore.GetValueFromLocalSettings("LoginData"));
