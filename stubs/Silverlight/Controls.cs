@@ -10,8 +10,6 @@ namespace System.Windows.Controls
 {
     public class Control : FrameworkElement
     {
-        private static Control focused;
-
         public event DependencyPropertyChangedEventHandler IsEnabledChanged;
 
         public bool IsEnabled
@@ -28,15 +26,9 @@ namespace System.Windows.Controls
             }
         }
 
-        /// <summary>The control that has the focus.</summary>
-        public static Control Focused
-        {
-            get { return focused; }
-        }
-
+        /// <summary>Takes the focus; nothing is drawn, so nothing shows it.</summary>
         public bool Focus()
         {
-            focused = this;
             return true;
         }
     }

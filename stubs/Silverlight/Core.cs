@@ -109,11 +109,6 @@ namespace System.Windows
                 : parts.Length == 2 ? new Thickness(parts[0], parts[1], parts[0], parts[1])
                 : new Thickness(parts[0], parts[1], parts[2], parts[3]);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", Left, Top, Right, Bottom);
-        }
     }
 
     public class RoutedEventArgs : EventArgs
@@ -266,11 +261,6 @@ namespace System.Windows
     {
         /// <summary>Shows a message box and returns the button the user chose; the phone shows it and answers.</summary>
         public static Func<string, string, MessageBoxButton, MessageBoxResult> Handler { get; set; }
-
-        public static MessageBoxResult Show(string messageBoxText)
-        {
-            return Show(messageBoxText, string.Empty, MessageBoxButton.OK);
-        }
 
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {

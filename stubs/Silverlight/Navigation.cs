@@ -95,11 +95,6 @@ namespace System.Windows.Navigation
             get { return frame.CanGoBack; }
         }
 
-        public IEnumerable<JournalEntry> BackStack
-        {
-            get { return frame.BackStack; }
-        }
-
         public bool Navigate(Uri source)
         {
             return frame.Navigate(source);

@@ -40,11 +40,6 @@ namespace Microsoft.Phone.Controls
             get { return backStack.Count > 0; }
         }
 
-        public IEnumerable<JournalEntry> BackStack
-        {
-            get { return backStack.AsEnumerable().Reverse().ToList(); }
-        }
-
         public bool Navigate(Uri source)
         {
             Dispatcher.BeginInvoke(() => NavigateNow(source));

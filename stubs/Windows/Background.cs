@@ -43,36 +43,21 @@ namespace Windows.ApplicationModel.Background
     {
         public MaintenanceTrigger(uint freshnessTime, bool oneShot)
         {
-            FreshnessTime = freshnessTime;
-            OneShot = oneShot;
         }
-
-        public uint FreshnessTime { get; private set; }
-
-        public bool OneShot { get; private set; }
     }
 
     public sealed class SystemTrigger : IBackgroundTrigger
     {
         public SystemTrigger(SystemTriggerType triggerType, bool oneShot)
         {
-            TriggerType = triggerType;
-            OneShot = oneShot;
         }
-
-        public SystemTriggerType TriggerType { get; private set; }
-
-        public bool OneShot { get; private set; }
     }
 
     public sealed class SystemCondition : IBackgroundCondition
     {
         public SystemCondition(SystemConditionType conditionType)
         {
-            ConditionType = conditionType;
         }
-
-        public SystemConditionType ConditionType { get; private set; }
     }
 
     public static class BackgroundExecutionManager
@@ -86,15 +71,12 @@ namespace Windows.ApplicationModel.Background
 
     public sealed class BackgroundTaskBuilder
     {
-        private IBackgroundTrigger trigger;
-
         public string TaskEntryPoint { get; set; }
 
         public string Name { get; set; }
 
         public void SetTrigger(IBackgroundTrigger trigger)
         {
-            this.trigger = trigger;
         }
 
         public void AddCondition(IBackgroundCondition condition)
@@ -103,7 +85,7 @@ namespace Windows.ApplicationModel.Background
 
         public BackgroundTaskRegistration Register()
         {
-            var registration = new BackgroundTaskRegistration(Name, TaskEntryPoint, trigger);
+            var registration = new BackgroundTaskRegistration(Name, TaskEntryPoint);
             lock (BackgroundTaskRegistration.Registrations)
             {
                 BackgroundTaskRegistration.Registrations[registration.TaskId] = registration;
@@ -114,7 +96,6 @@ namespace Windows.ApplicationModel.Background
 
     public sealed class BackgroundTaskCompletedEventArgs : EventArgs
     {
-        public Guid InstanceId { get; internal set; }
     }
 
     public delegate void BackgroundTaskCompletedEventHandler(BackgroundTaskRegistration sender, BackgroundTaskCompletedEventArgs args);
@@ -135,12 +116,11 @@ namespace Windows.ApplicationModel.Background
     {
         internal static readonly Dictionary<Guid, BackgroundTaskRegistration> Registrations = new Dictionary<Guid, BackgroundTaskRegistration>();
 
-        internal BackgroundTaskRegistration(string name, string entryPoint, IBackgroundTrigger trigger)
+        internal BackgroundTaskRegistration(string name, string entryPoint)
         {
             TaskId = Guid.NewGuid();
             Name = name;
             EntryPoint = entryPoint;
-            Trigger = trigger;
         }
 
         public event BackgroundTaskCompletedEventHandler Completed;
@@ -150,8 +130,6 @@ namespace Windows.ApplicationModel.Background
         public string Name { get; private set; }
 
         public string EntryPoint { get; private set; }
-
-        public IBackgroundTrigger Trigger { get; private set; }
 
         public static IReadOnlyDictionary<Guid, BackgroundTaskRegistration> AllTasks
         {
@@ -196,15 +174,13 @@ namespace Windows.ApplicationModel.Background
                 var completed = Completed;
                 if (completed != null)
                 {
-                    completed(this, new BackgroundTaskCompletedEventArgs { InstanceId = instance.InstanceId });
+                    completed(this, new BackgroundTaskCompletedEventArgs());
                 }
             });
         }
 
         private sealed class BackgroundTaskInstance : IBackgroundTaskInstance
         {
-            public Guid InstanceId { get; } = Guid.NewGuid();
-
             public BackgroundTaskDeferral Deferral { get; private set; }
 
             public BackgroundTaskDeferral GetDeferral()

@@ -14,14 +14,11 @@ namespace Windows.Devices.Geolocation
         {
             Latitude = latitude;
             Longitude = longitude;
-            Timestamp = DateTimeOffset.Now;
         }
 
         public double Latitude { get; private set; }
 
         public double Longitude { get; private set; }
-
-        public DateTimeOffset Timestamp { get; private set; }
     }
 
     public sealed class Geoposition

@@ -27,6 +27,8 @@ namespace Windows.ApplicationModel
 
     public sealed class Package
     {
+        private static Package current;
+
         private Package(PackageId id)
         {
             Id = id;
@@ -34,11 +36,15 @@ namespace Windows.ApplicationModel
 
         public PackageId Id { get; private set; }
 
-        /// <summary>The package of the loaded app, read from its manifest.</summary>
+        /// <summary>The package of the loaded app, read from its manifest once.</summary>
         public static Package Current
         {
             get
             {
+                if (current != null)
+                {
+                    return current;
+                }
                 foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
                 {
                     using (var stream = assembly.GetManifestResourceStream("WMAppManifest.xml"))
@@ -46,13 +52,14 @@ namespace Windows.ApplicationModel
                         if (stream != null)
                         {
                             var declared = new Version(XDocument.Load(stream).Descendants("App").First().Attribute("Version").Value);
-                            return new Package(new PackageId(new PackageVersion
+                            current = new Package(new PackageId(new PackageVersion
                             {
                                 Major = (ushort)declared.Major,
                                 Minor = (ushort)declared.Minor,
                                 Build = (ushort)Math.Max(declared.Build, 0),
                                 Revision = (ushort)Math.Max(declared.Revision, 0)
                             }));
+                            return current;
                         }
                     }
                 }

@@ -24,11 +24,6 @@ namespace Framework.Commands
             Geolocator geolocator = new Geolocator();
             try
             {
-                if (geolocator.LocationStatus == PositionStatus.Disabled)
-                {
-                    throw new UnauthorizedAccessException(ErrorConstants.LocationServicesDisabledInPhone);
-                }
-
                 Geoposition position = await geolocator.GetGeopositionAsync();
                 response.AddResponseDataItem("Latitude", position.Coordinate.Latitude);
                 response.AddResponseDataItem("Longitude", position.Coordinate.Longitude);
