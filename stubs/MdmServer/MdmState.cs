@@ -83,7 +83,7 @@ namespace MdmServer
             JsonObject user = FindUser("Email", email);
             if (user == null)
             {
-                return Error("DiscoverResponse", "dc.mdm.enroll.discovery_failed");
+                return Error("DiscoverResponse", "dc.mdm.actionlog.enrollment.invalid_email");
             }
             var response = new JsonObject
             {
@@ -107,7 +107,7 @@ namespace MdmServer
             JsonObject user = appRegistration ? FindUser("ManagedDeviceId", Text(request, "ManagedDeviceID")) : FindUser("Email", Text(request, "EmailAddress"));
             if (user == null)
             {
-                return Error("AuthenticateResponse", "dc.mdm.enroll.discovery_failed");
+                return Error("AuthenticateResponse", "dc.mdm.actionlog.enrollment.invalid_email");
             }
 
             string mode = Text(user, "AuthMode");

@@ -74,9 +74,9 @@ namespace PhoneStandIn
 
         public static void Type(string name, string text)
         {
+            Control box = Find<Control>(name) as PasswordBox ?? (Control)Find<TextBox>(name);
             Do(() =>
             {
-                object box = Find<Control>(name);
                 if (box is PasswordBox password)
                 {
                     password.Password = text;
@@ -90,30 +90,32 @@ namespace PhoneStandIn
 
         public static void PressEnter(string name)
         {
-            Do(() => Find<Control>(name).RaiseKeyUp(Key.Enter));
+            Control box = Find<Control>(name);
+            Do(() => box.RaiseKeyUp(Key.Enter));
         }
 
         /// <summary>Taps the named button; false when it is disabled or hidden.</summary>
         public static bool Tap(string name)
         {
             bool tapped = false;
-            Do(() => tapped = Find<Button>(name).PerformClick());
+            Button button = Find<Button>(name);
+            Do(() => tapped = button.PerformClick());
             return tapped;
         }
 
         public static void Pick(string listName, int index)
         {
-            Do(() =>
-            {
-                LongListSelector list = Find<LongListSelector>(listName);
-                list.SelectedItem = list.ItemsSource.Cast<object>().ElementAt(index);
-            });
+            LongListSelector list = Find<LongListSelector>(listName);
+            object item = (list.ItemsSource ?? new object[0]).Cast<object>().ElementAt(index);
+            Do(() => list.SelectedItem = item);
         }
 
         public static bool TapAppBar(string text)
         {
             bool tapped = false;
-            Do(() => tapped = Page.ApplicationBar.Buttons.Cast<ApplicationBarIconButton>().Single(b => b.Text == text).PerformClick());
+            ApplicationBarIconButton button = Page.ApplicationBar?.Buttons.Cast<ApplicationBarIconButton>().FirstOrDefault(b => b.Text == text)
+                ?? throw new ArgumentException("No app bar button " + text + " on this page.");
+            Do(() => tapped = button.PerformClick());
             return tapped;
         }
 

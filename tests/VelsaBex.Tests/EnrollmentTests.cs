@@ -28,7 +28,7 @@ namespace VelsaBex.Tests
                 "Error: Enter a valid server name.",
                 "Error: Enter a valid server port.",
                 "Error: Enter a valid email address.",
-                ": Error",
+                "Error: Enter a valid email address.",
                 "Error: The MDM server cannot be reached. Check the server name, the port and the network."
             }, Shown);
             Assert.Equal("DiscoverPage", Screen);

@@ -20,7 +20,7 @@ namespace VelsaBex.Tests
         {
             MessageResponse unknown = await Send(new DiscoverMessage("AppRegistration", "nobody@velsabex.example"));
             Assert.True(unknown.IsObjectCreationError);
-            Assert.Equal("dc.mdm.enroll.discovery_failed", unknown.ResponseData["ErrorKey"]);
+            Assert.Equal("dc.mdm.actionlog.enrollment.invalid_email", unknown.ResponseData["ErrorKey"]);
 
             MessageResponse discovered = await Send(new DiscoverMessage("AppRegistration", "ben@velsabex.example"));
             Assert.Equal("DiscoverResponse", discovered.ResponseType);
