@@ -106,7 +106,7 @@ namespace PhoneStandIn
         public static void Pick(string listName, int index)
         {
             LongListSelector list = Find<LongListSelector>(listName);
-            object item = (list.ItemsSource ?? new object[0]).Cast<object>().ElementAt(index);
+            object item = list.ItemsSource.Cast<object>().ElementAt(index);
             Do(() => list.SelectedItem = item);
         }
 
