@@ -1,11 +1,16 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using Framework.Enrollment;
 using Framework.Handlers;
 using Framework.Messages;
 using Framework.Messages.Payload;
 using Framework.Utilities;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Newtonsoft.Json.Linq;
 using Windows.ApplicationModel.Background;
 using Xunit;
@@ -47,6 +52,31 @@ namespace VelsaBex.Tests
             MessageResponse registered = await Send(new RegistrationStatusUpdateMessage(enrollment), status: "Acknowledged");
             Assert.Equal("ResgistrationStatusUpdateResponse", registered.ResponseType);
             Assert.Equal("Acknowledged", registered.Status);
+        }
+
+        [Fact]
+        public async Task AServerWhoseCertificateIsNotTrustedGetsNoEnrollmentData()
+        {
+            var request = new CertificateRequest("CN=impostor", RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var names = new SubjectAlternativeNameBuilder();
+            names.AddIpAddress(IPAddress.Loopback);
+            request.CertificateExtensions.Add(names.Build());
+            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+            X509Certificate2 certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+            var builder = WebApplication.CreateSlimBuilder();
+            builder.WebHost.UseKestrelHttpsConfiguration();
+            builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, 0, listen => listen.UseHttps(certificate)));
+            WebApplication impostor = builder.Build();
+            int posts = 0;
+            impostor.MapPost("/mdm/{**servlet}", () => ++posts);
+            await impostor.StartAsync();
+            string[] address = impostor.Urls.Single().Replace("https://", string.Empty).Split(':');
+            DataStore.StoreValueInLocalSettings("ServerURL", impostor.Urls.Single());
+
+            Assert.False(await HttpHandler.IsServerReachable(address[0], address[1]));
+            Assert.True((await Send(new DiscoverMessage("AppRegistration", "ben@velsabex.example"))).IsObjectCreationError);
+            Assert.Equal(0, posts);
+            await impostor.StopAsync();
         }
 
         [Fact]

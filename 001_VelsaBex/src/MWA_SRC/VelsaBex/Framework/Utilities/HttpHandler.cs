@@ -27,8 +27,6 @@ namespace Framework.Utilities
             try
             {
                 filter = new HttpBaseProtocolFilter();
-                if (!DataStore.ContainsKey("UDID"))
-                    filter.IgnorableServerCertificateErrors.Add(ChainValidationResult.Untrusted);
                 httpClient = new HttpClient(filter);
                 httpRequestMessage = new HttpRequestMessage(HttpMethod.Post, new Uri(serverUrl));
                 httpRequestMessage.Content = new HttpStringContent(data);
@@ -62,7 +60,6 @@ namespace Framework.Utilities
             HttpClient httpClient = null;
             HttpResponseMessage httpResponseMessage = null;
             HttpBaseProtocolFilter filter = new HttpBaseProtocolFilter();
-            filter.IgnorableServerCertificateErrors.Add(ChainValidationResult.Untrusted);
 
             try
             {
