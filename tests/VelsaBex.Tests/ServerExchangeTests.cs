@@ -158,10 +158,11 @@ namespace VelsaBex.Tests
             var initializer = new BackgroundTaskInitializer();
             await initializer.InitializePushNotificationHandlerTask();
             await initializer.InitializePushNotificationHandlerTask();
+            BackgroundTaskRegistration push = BackgroundTaskRegistration.AllTasks.Values.Single(t => t.Name == "PushNotificationHandler");
+            await push.RunAsync();
+
             var completed = new TaskCompletionSource<string>();
             initializer.PushNotificationTaskCompleted += (sender, args) => completed.TrySetResult(sender.Name);
-
-            BackgroundTaskRegistration push = BackgroundTaskRegistration.AllTasks.Values.Single(t => t.Name == "PushNotificationHandler");
             await push.RunAsync();
 
             Assert.Equal("PushNotificationHandler", await completed.Task);

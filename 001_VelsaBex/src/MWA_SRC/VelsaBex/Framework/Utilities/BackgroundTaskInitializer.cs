@@ -159,7 +159,7 @@ namespace Framework.Utilities
         // Do customization as required for push notification handler.
         private void PushNotificationTask_Completed(BackgroundTaskRegistration sender, BackgroundTaskCompletedEventArgs args)
         {
-            PushNotificationTaskCompleted(sender, args);
+            PushNotificationTaskCompleted?.Invoke(sender, args);
         }
 
 
