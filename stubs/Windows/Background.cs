@@ -1,4 +1,5 @@
-// Stand-in for the phone's Windows.ApplicationModel.Background API. Access is granted; registrations are kept
+// Stand-in for the phone's Windows.ApplicationModel.Background API. Access is granted (with the status
+// AccessStatus, which only a test sets to another); registrations are kept
 // in AllTasks; RunAsync does what the phone does when a task's trigger fires: it creates the task by its entry
 // point's class name, runs it until it completes (or its deferral does), then raises Completed.
 using System;
@@ -62,10 +63,13 @@ namespace Windows.ApplicationModel.Background
 
     public static class BackgroundExecutionManager
     {
+        /// <summary>The status that RequestAccessAsync answers.</summary>
+        public static BackgroundAccessStatus AccessStatus { get; set; } = BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity;
+
         /// <summary>Grants access; as on the phone, the answer comes back later, from another thread.</summary>
         public static Task<BackgroundAccessStatus> RequestAccessAsync()
         {
-            return Task.Run(() => BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity);
+            return Task.Run(() => AccessStatus);
         }
     }
 

@@ -157,7 +157,9 @@ namespace VelsaBex.Tests
             string udid = await RegisterManagedPhone();
             var initializer = new BackgroundTaskInitializer();
             await initializer.InitializePushNotificationHandlerTask();
+            BackgroundExecutionManager.AccessStatus = BackgroundAccessStatus.AllowedWithAlwaysOnRealTimeConnectivity;
             await initializer.InitializePushNotificationHandlerTask();
+            BackgroundExecutionManager.AccessStatus = BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity;
             BackgroundTaskRegistration push = BackgroundTaskRegistration.AllTasks.Values.Single(t => t.Name == "PushNotificationHandler");
             await push.RunAsync();
 

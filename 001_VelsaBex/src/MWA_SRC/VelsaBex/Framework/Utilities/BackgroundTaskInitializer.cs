@@ -100,7 +100,8 @@ namespace Framework.Utilities
                                                             SystemCondition condition)
         {
             // Access has been previously granted.
-            if (await BackgroundExecutionManager.RequestAccessAsync() == BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity)
+            BackgroundAccessStatus access = await BackgroundExecutionManager.RequestAccessAsync();
+            if (access == BackgroundAccessStatus.AllowedWithAlwaysOnRealTimeConnectivity || access == BackgroundAccessStatus.AllowedMayUseActiveRealTimeConnectivity)
             {
                 // Register the background task.
                 BackgroundTaskBuilder builder = new BackgroundTaskBuilder();
