@@ -166,6 +166,10 @@ namespace VelsaBex
                             NavigationService.RemoveBackEntry();
                             NavigationService.RemoveBackEntry();
                         }
+                        else
+                        {
+                            return;
+                        }
                     }
                     try
                     {

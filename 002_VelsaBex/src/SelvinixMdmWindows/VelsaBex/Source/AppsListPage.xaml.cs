@@ -57,6 +57,10 @@ namespace VelsaBex
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             base.OnNavigatedTo(e);
+            // Coming from enrollment, the pages that led here are left off the back stack.
+            while (e.NavigationMode == NavigationMode.New && NavigationService.RemoveBackEntry() != null)
+            {
+            }
             string loginData = DataStore.GetValueFromLocalSettings("LoginData");
             Enrollment = JsonConvert.DeserializeObject<EnrollmentData>(loginData);
 
