@@ -146,6 +146,7 @@ namespace VelsaBex
             catch (Exception ex)
             {
                 AppLogger.Instance.WriteLogData("Exception caught : " + ex.Message);
+                ErrorBox.Instance.ShowErrorMessageForKey("Error", MessageBoxButton.OK);
             }
         }
 
@@ -200,6 +201,8 @@ namespace VelsaBex
             catch (Exception ex)
             {
                 AppLogger.Instance.WriteLogData("Exception Caught : " + ex.Message);
+                ShowProgressBar(false);
+                ErrorBox.Instance.ShowErrorMessageForKey("Error", MessageBoxButton.OK);
             }
         }
 
