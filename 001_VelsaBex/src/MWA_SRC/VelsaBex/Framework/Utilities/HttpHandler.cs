@@ -1,7 +1,6 @@
 using Framework.AppDebug;
 using System;
 using System.Threading.Tasks;
-using Windows.Security.Cryptography.Certificates;
 using Windows.Web;
 using Windows.Web.Http;
 using Windows.Web.Http.Filters;
