@@ -66,17 +66,15 @@ namespace VelsaBex.Tests
             var builder = WebApplication.CreateSlimBuilder();
             builder.WebHost.UseKestrelHttpsConfiguration();
             builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, 0, listen => listen.UseHttps(certificate)));
-            WebApplication impostor = builder.Build();
+            await using WebApplication impostor = builder.Build();
             int posts = 0;
             impostor.MapPost("/mdm/{**servlet}", () => ++posts);
             await impostor.StartAsync();
-            string[] address = impostor.Urls.Single().Replace("https://", string.Empty).Split(':');
             DataStore.StoreValueInLocalSettings("ServerURL", impostor.Urls.Single());
 
-            Assert.False(await HttpHandler.IsServerReachable(address[0], address[1]));
+            Assert.False(await HttpHandler.IsServerReachable());
             Assert.True((await Send(new DiscoverMessage("AppRegistration", "ben@velsabex.example"))).IsObjectCreationError);
             Assert.Equal(0, posts);
-            await impostor.StopAsync();
         }
 
         [Fact]
