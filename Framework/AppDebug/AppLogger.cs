@@ -39,18 +39,6 @@ namespace Framework.AppDebug
             Debug.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " : " + logData);
         }
 
-        /// <summary>
-        /// Writes a time-stamped line to the debug output, naming where it was written from
-        /// </summary>
-        /// <param name="logData">The message to log</param>
-        /// <param name="fileName">The source file that logs</param>
-        /// <param name="methodName">The method that logs</param>
-        /// <param name="lineNumber">The line that logs</param>
-        public void WriteLogData(string logData, string fileName, string methodName, int lineNumber)
-        {
-            WriteLogData("[" + fileName + " : " + methodName + " : " + lineNumber + "] " + logData);
-        }
-
         #endregion
 
         #region Fields

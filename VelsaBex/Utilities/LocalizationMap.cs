@@ -72,7 +72,7 @@ namespace VelsaBex.Utilities
                 case "dc.mdm.unknown":
                     return AppResources.Error;
                 default:
-                    Framework.AppDebug.AppLogger.Instance.WriteLogData("Message for key '" + key + "' not found in AppResources.", "d:\\File_Transfer\\03-Nov-17\\mdmwindowsagent\\1323172\\MWA_SRC\\VelsaBex\\VelsaBex\\Utilities\\LocalizationMap.cs", "GetErrorCaptionForKey", 52);
+                    AppLogger.Instance.WriteLogData("Message for key '" + key + "' not found in AppResources.");
                     return string.Empty;
             }
         }
@@ -114,7 +114,7 @@ namespace VelsaBex.Utilities
                 case "dc.mdm.unknown":
                     return AppResources.Error;
                 default:
-                    Framework.AppDebug.AppLogger.Instance.WriteLogData("Caption for key '" + key + "' not found in AppResources.", "d:\\File_Transfer\\03-Nov-17\\mdmwindowsagent\\1323172\\MWA_SRC\\VelsaBex\\VelsaBex\\Utilities\\LocalizationMap.cs", "GetErrorMessageForKey", 92);
+                    AppLogger.Instance.WriteLogData("Caption for key '" + key + "' not found in AppResources.");
                     return AppResources.Error;
             }
         }
