@@ -13,12 +13,11 @@ namespace VelsaBex
 
         public static string GetCurrentAgentVersion()
         {
-            string Version = string.Format("{0}.{1}.{2}.{3}",
+            return string.Format("{0}.{1}.{2}.{3}",
                                     Package.Current.Id.Version.Major,
                                     Package.Current.Id.Version.Minor,
                                     Package.Current.Id.Version.Build,
                                     Package.Current.Id.Version.Revision);
-            return Version;
         }
     }
     

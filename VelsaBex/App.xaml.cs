@@ -285,8 +285,6 @@ namespace VelsaBex
                 {
                     if (DataStore.ContainsKey("LoginData"))
                     {
-                        string loginData = DataStore.GetValueFromLocalSettings("LoginData");
-                        EnrollmentData enrollData = JsonConvert.DeserializeObject<EnrollmentData>(loginData);
                         uri = GetUri(uri);
                     }
                     else
@@ -334,12 +332,7 @@ namespace VelsaBex
 
             private Uri GetLegacyUpdateUri(Uri uri)
             {
-                Task<string> tResult = Task.Run(async () =>
-                {
-                    string filecontent = await DataStore.ReadValueFromLocalFileAsync("FensaNiaDataFile.txt");
-
-                    return filecontent;
-                });
+                Task<string> tResult = Task.Run(() => DataStore.ReadValueFromLocalFileAsync("FensaNiaDataFile.txt"));
                 tResult.Wait();
 
                 string fileContent = tResult.Result;

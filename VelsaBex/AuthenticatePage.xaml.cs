@@ -150,7 +150,7 @@ namespace VelsaBex
                if(messageResponse.IsObjectCreationError == false &&
                    messageResponse.Status.Equals("Acknowledged") && messageResponse.ResponseType.Equals("AuthenticateResponse"))
                 {
-                    showEnrollPage = await ProcessAuthenticateResponse((Dictionary<string, object>)messageResponse.ResponseData);
+                    showEnrollPage = await ProcessAuthenticateResponse(messageResponse.ResponseData);
                     if(showEnrollPage)
                     {
                         Enrollment.EnrollmentState = EnrollmentState.Enroll;
@@ -184,7 +184,7 @@ namespace VelsaBex
                 }
                 else if(messageResponse.Status.Equals("Error") && messageResponse.ResponseType.Equals("AuthenticateResponse"))
                {
-                   ErrorBox.Instance.ShowErrorMessageForKey(((Dictionary<string, object>)messageResponse.ResponseData)["ErrorKey"].ToString());
+                   ErrorBox.Instance.ShowErrorMessageForKey(messageResponse.ResponseData["ErrorKey"].ToString());
                } 
                else
                {
@@ -228,9 +228,9 @@ namespace VelsaBex
 				Enrollment.EnrollmentState = EnrollmentState.Completed;
 				
 				bool islanguageenabled = true;
-				if(((Dictionary<string, object>)messageResponse.ResponseData).ContainsKey("IsLanguagePackEnabled"))
+				if(messageResponse.ResponseData.ContainsKey("IsLanguagePackEnabled"))
 				{
-					islanguageenabled = Boolean.Parse(((Dictionary<string, object>)messageResponse.ResponseData)["IsLanguagePackEnabled"].ToString());
+					islanguageenabled = Boolean.Parse(messageResponse.ResponseData["IsLanguagePackEnabled"].ToString());
 				}
 				
 				Enrollment.IsLanguagePackEnabled = islanguageenabled;
@@ -249,7 +249,7 @@ namespace VelsaBex
 			}
 			else
 			{
-				ErrorBox.Instance.ShowErrorMessageForKey(((Dictionary<string, object>)messageResponse.ResponseData)["ErrorKey"].ToString());
+				ErrorBox.Instance.ShowErrorMessageForKey(messageResponse.ResponseData["ErrorKey"].ToString());
 				return false;
 			}
 		}

@@ -67,7 +67,7 @@ namespace VelsaBex
 
                 if (! messageResponse.IsObjectCreationError && messageResponse.Status.Equals("Acknowledged") && messageResponse.ResponseType.Equals("DiscoverResponse"))
                 {
-                    if (ProcessDiscoverResponse((Dictionary<string, object>)messageResponse.ResponseData, enrollmentData))
+                    if (ProcessDiscoverResponse(messageResponse.ResponseData, enrollmentData))
                     {
                         NavigationService.Navigate(new Uri("/AuthenticatePage.xaml", UriKind.RelativeOrAbsolute));
                     }
@@ -78,7 +78,7 @@ namespace VelsaBex
                 }
                 else
                 {
-                    ErrorBox.Instance.ShowErrorMessageForKey(((Dictionary<string, object>)messageResponse.ResponseData)["ErrorKey"].ToString());
+                    ErrorBox.Instance.ShowErrorMessageForKey(messageResponse.ResponseData["ErrorKey"].ToString());
                 }
             }
         }

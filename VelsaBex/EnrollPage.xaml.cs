@@ -128,7 +128,7 @@ namespace VelsaBex
                     messageResponse.Status.Equals("Acknowledged") &&
                     messageResponse.ResponseType.Equals("MdmClientDetailsResponse"))
                 {
-                    bool isAppRegProcessed = ProcessAppRegistrationCompleteMessage((Dictionary<string, object>)messageResponse.ResponseData);
+                    bool isAppRegProcessed = ProcessAppRegistrationCompleteMessage(messageResponse.ResponseData);
                     if (isAppRegProcessed)
                     {
                         await SendRegistrationStatusUpdate();
@@ -140,7 +140,7 @@ namespace VelsaBex
                 }
                 else
                 {
-                    ErrorBox.Instance.ShowErrorMessageForKey(((Dictionary<string, object>)(messageResponse).ResponseData)["ErrorKey"].ToString(), MessageBoxButton.OK);
+                    ErrorBox.Instance.ShowErrorMessageForKey(messageResponse.ResponseData["ErrorKey"].ToString(), MessageBoxButton.OK);
                 }
             }
             catch (Exception ex)
@@ -177,9 +177,9 @@ namespace VelsaBex
                     Enrollment.EnrollmentState = EnrollmentState.SendingComplianceList;
 
                     bool isLanguagePackEnabled = true;
-                    if(((Dictionary<string, object>)(messageResponse).ResponseData).ContainsKey("IsLanguagePackEnabled"))
+                    if(messageResponse.ResponseData.ContainsKey("IsLanguagePackEnabled"))
                     {
-                        isLanguagePackEnabled = bool.Parse(((Dictionary<string, object>)(messageResponse).ResponseData)["IsLanguagePackEnabled"].ToString());
+                        isLanguagePackEnabled = bool.Parse(messageResponse.ResponseData["IsLanguagePackEnabled"].ToString());
                     }
                     Enrollment.IsLanguagePackEnabled = isLanguagePackEnabled;
                     DataStore.StoreValueInLocalSettings("IsLanguagePackEnabled", isLanguagePackEnabled.ToString());
@@ -195,7 +195,7 @@ namespace VelsaBex
                 }
                 else
                 {
-                    ErrorBox.Instance.ShowErrorMessageForKey(((Dictionary<string, object>)(messageResponse).ResponseData)["ErrorKey"].ToString(), MessageBoxButton.OK);
+                    ErrorBox.Instance.ShowErrorMessageForKey(messageResponse.ResponseData["ErrorKey"].ToString(), MessageBoxButton.OK);
                 }
             }
             catch (Exception ex)

@@ -44,8 +44,7 @@ namespace Framework.Commands
 			this.message.Add (Constants.CommonConstants.Udid, this.udid);
 			this.message.Add ("CommandVersion", this.commandVersion);
 			this.message.Add (Constants.CommonConstants.AgentType, this.agentType);
-			string idleCmd = JsonConvert.SerializeObject (this.message);
-			return idleCmd;
+			return JsonConvert.SerializeObject (this.message);
 		}
 	}
 }

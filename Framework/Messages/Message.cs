@@ -17,9 +17,7 @@ namespace Framework.Messages
         /// <returns></returns>
         public virtual async Task<MessageRequest> MakeMessageRequest()
         {
-            MessageRequest result = null;
-
-            return result;
+            return null;
         }
 
         #endregion

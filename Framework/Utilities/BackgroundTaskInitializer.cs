@@ -41,9 +41,8 @@ namespace Framework.Utilities
         public async Task InitializeMaintenanceHandlerTask(uint waitInterval)
         {
             // The background task handler will run only when the internet connection is available
-            uint minutes = waitInterval;
             SystemCondition networkCondition = new SystemCondition(SystemConditionType.InternetAvailable);
-            MaintenanceTrigger trigger = new MaintenanceTrigger(minutes, false);
+            MaintenanceTrigger trigger = new MaintenanceTrigger(waitInterval, false);
 
             //Get the currently registered tasks, if the background task is not already registered
             //then only register it again. 

@@ -106,8 +106,7 @@ namespace Framework.Utilities
 		{
 			if (DataStore.ContainsKey ("WipeCommand")) {
 				String strWiped = DataStore.GetValueFromLocalSettings ("WipeCommand");
-				bool blnWiped = true;
-				if (strWiped.Equals (blnWiped.ToString (), StringComparison.OrdinalIgnoreCase)) {
+				if (strWiped.Equals (bool.TrueString, StringComparison.OrdinalIgnoreCase)) {
 					AppDebug.AppLogger.Instance.WriteLogData ("Wiping app data...");
 					await ApplicationData.Current.ClearAsync ();
 				}

@@ -50,12 +50,7 @@ namespace VelsaBex.ViewModels
 
         public AppPackageData[] getAppList(string managedAppDataJsonStr)
         {
-
-            AppPackageData[] appDataArray = null;
-
-            appDataArray = JsonConvert.DeserializeObject<AppPackageData[]>(managedAppDataJsonStr);
-
-            return appDataArray;
+            return JsonConvert.DeserializeObject<AppPackageData[]>(managedAppDataJsonStr);
         }
 
         public void UpdatePackageStatus()

@@ -129,7 +129,7 @@ namespace Framework.Commands.Payload
         {
             try
             {
-                Dictionary<string, object> CommandString = (Dictionary<string, object>)JsonConvert.DeserializeObject<Dictionary<string, object>>(cmdStr);
+                Dictionary<string, object> CommandString = JsonConvert.DeserializeObject<Dictionary<string, object>>(cmdStr);
                 if (CommandString.Count == 0)
                 {
                     IsEndOfCommandExchange = true;
@@ -140,11 +140,11 @@ namespace Framework.Commands.Payload
                     commandUUID = CommandString[Constants.CommandConstants.CommandUUID].ToString();
                     commandVersion = CommandString[Constants.CommandConstants.CommandVersion].ToString();
 
-                    Dictionary<String, object> cmd = (Dictionary<string, object>)JsonConvert.DeserializeObject<Dictionary<string, object>>(CommandString[Constants.CommandConstants.Command].ToString());
+                    Dictionary<String, object> cmd = JsonConvert.DeserializeObject<Dictionary<string, object>>(CommandString[Constants.CommandConstants.Command].ToString());
                     command.RequestType = cmd[Constants.RequestResponseConstants.RequestType].ToString();
                     if (cmd.ContainsKey(Constants.RequestResponseConstants.RequestData))
                     {
-                        command.RequestData = (Dictionary<string, object>)JsonConvert.DeserializeObject<Dictionary<string, object>>(cmd[Constants.RequestResponseConstants.RequestData].ToString());
+                        command.RequestData = JsonConvert.DeserializeObject<Dictionary<string, object>>(cmd[Constants.RequestResponseConstants.RequestData].ToString());
                     }
                 }
             }
