@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using Framework.Enrollment;
 using Framework.Messages.Payload;
 using Framework.Utilities;
@@ -171,9 +172,9 @@ namespace VelsaBex
         {
             AppLogger.Instance.WriteLogData("Updating app language...");
             bool isLanguagePackEnabled = true;
-            if (DataStore.ContainsKey("IsLanguagePackEnabled"))
+            if (DataStore.ContainsKey(LocalDataConstants.IsLanguagePackEnabled))
             {
-                isLanguagePackEnabled = bool.Parse(DataStore.GetValueFromLocalSettings("IsLanguagePackEnabled"));
+                isLanguagePackEnabled = bool.Parse(DataStore.GetValueFromLocalSettings(LocalDataConstants.IsLanguagePackEnabled));
                 if (!isLanguagePackEnabled)
                 {
                     // If the culture is set by the phone's language pack,
@@ -283,7 +284,7 @@ namespace VelsaBex
             {
                 if (uri.OriginalString == "/EntryPage.xaml")
                 {
-                    if (DataStore.ContainsKey("LoginData"))
+                    if (DataStore.ContainsKey(LocalDataConstants.LoginData))
                     {
                         uri = GetUri(uri);
                     }
@@ -298,9 +299,9 @@ namespace VelsaBex
 
             private Uri GetUri(Uri uri)
             {
-                if (DataStore.ContainsKey("LoginData"))
+                if (DataStore.ContainsKey(LocalDataConstants.LoginData))
                 {
-                    string loginData = DataStore.GetValueFromLocalSettings("LoginData");
+                    string loginData = DataStore.GetValueFromLocalSettings(LocalDataConstants.LoginData);
                     EnrollmentData enrollData = JsonConvert.DeserializeObject<EnrollmentData>(loginData);
                     AppLogger.Instance.WriteLogData("Current EnrollmentState : " + enrollData.EnrollmentState);
                     switch (enrollData.EnrollmentState)
@@ -332,7 +333,7 @@ namespace VelsaBex
 
             private Uri GetLegacyUpdateUri(Uri uri)
             {
-                Task<string> tResult = Task.Run(() => DataStore.ReadValueFromLocalFileAsync("FensaNiaDataFile.txt"));
+                Task<string> tResult = Task.Run(() => DataStore.ReadValueFromLocalFileAsync(LocalDataConstants.LegacyDataFile));
                 tResult.Wait();
 
                 string fileContent = tResult.Result;
@@ -345,9 +346,9 @@ namespace VelsaBex
                         EnrollmentData enrollData = new EnrollmentData();
                         enrollData.ServerUrl = dict["ServerUrl"];
                         enrollData.Udid = dict["DeviceID"];
-                        if (DataStore.ContainsKey("IsLanguagePackEnabled"))
+                        if (DataStore.ContainsKey(LocalDataConstants.IsLanguagePackEnabled))
                         {
-                            enrollData.IsLanguagePackEnabled =  bool.Parse(DataStore.GetValueFromLocalSettings("IsLanguagePackEnabled"));
+                            enrollData.IsLanguagePackEnabled =  bool.Parse(DataStore.GetValueFromLocalSettings(LocalDataConstants.IsLanguagePackEnabled));
                         }
                         else
                         {

@@ -1,6 +1,7 @@
 using Framework.Handlers;
 using Framework.Messages;
 using Framework.Messages.Payload;
+using Framework.Constants;
 using Microsoft.Phone.Controls;
 using VelsaBex.Models;
 using VelsaBex.Resources;
@@ -80,7 +81,7 @@ namespace VelsaBex
                 MessageRequest request = await message.MakeMessageRequest();
 
                 ShowProgressBar(true);
-                MessageResponse response = await MessageHandler.Instance.SendMessageToServer(request, "/mdm/acs");
+                MessageResponse response = await MessageHandler.Instance.SendMessageToServer(request, ServletConstants.AppCatalogServlet);
                 ShowProgressBar(false);
 
                 if (!response.IsObjectCreationError && response.Status.Equals("Acknowledged"))

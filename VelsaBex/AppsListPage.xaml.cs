@@ -15,6 +15,7 @@ using Framework.Enrollment;
 using VelsaBex.Models;
 using Framework.AppDebug;
 using Framework.Handlers;
+using Framework.Constants;
 using Windows.ApplicationModel.Background;
 
 namespace VelsaBex
@@ -31,7 +32,7 @@ namespace VelsaBex
         {
             InitializeComponent();
             MakeApplicationBar();
-            DataStore.StoreValueInLocalSettings("AgentVersionCode", 3L.ToString());
+            DataStore.StoreValueInLocalSettings(LocalDataConstants.AgentVersionCode, AgentProperties.AgentVersionCode.ToString());
             DoPreliminaryTasks();
         }
 
@@ -61,7 +62,7 @@ namespace VelsaBex
             while (e.NavigationMode == NavigationMode.New && NavigationService.RemoveBackEntry() != null)
             {
             }
-            string loginData = DataStore.GetValueFromLocalSettings("LoginData");
+            string loginData = DataStore.GetValueFromLocalSettings(LocalDataConstants.LoginData);
             Enrollment = JsonConvert.DeserializeObject<EnrollmentData>(loginData);
 
             Enrollment.EnrollmentState=EnrollmentState.EnrollmentCompleted;
@@ -74,11 +75,11 @@ namespace VelsaBex
             //2. Create Push notification & Maintenance tasks.
             //3. Handle Agent Servicing Complete task.
 
-            DataStore.StoreValueInLocalSettings("AgentVersion", AgentProperties.GetCurrentAgentVersion());
+            DataStore.StoreValueInLocalSettings(LocalDataConstants.AgentVersion, AgentProperties.GetCurrentAgentVersion());
             BackgroundTaskInitializer backgroundTaskInitializer = new BackgroundTaskInitializer();
             await backgroundTaskInitializer.InitializeServicingCompleteTask();
             await backgroundTaskInitializer.InitializePushNotificationHandlerTask();
-            await backgroundTaskInitializer.InitializeMaintenanceHandlerTask(1440u);
+            await backgroundTaskInitializer.InitializeMaintenanceHandlerTask(BackgroundTaskConstants.MaintenanceWaitIntervalMinutes);
             backgroundTaskInitializer.PushNotificationTaskCompleted += backgroundTask_PushNotificationTaskCompleted;
 
             //5. Send idle to server & update UI.
@@ -102,9 +103,9 @@ namespace VelsaBex
             await CommandHandler.Instance.InitiateCommandHandshake();
             this.DataContext = App.ViewModel;
 
-            if (DataStore.ContainsKey("AppCatalogSummary"))
+            if (DataStore.ContainsKey(LocalDataConstants.AppSummary))
             {
-                string appSummaryJsonStr = DataStore.GetValueFromLocalSettings("AppCatalogSummary");
+                string appSummaryJsonStr = DataStore.GetValueFromLocalSettings(LocalDataConstants.AppSummary);
                 LoadAppSummary(appSummaryJsonStr);
             }
             ShowProgressBar(false);
@@ -198,9 +199,9 @@ namespace VelsaBex
         private void UpdateUI()
         {
             DataContext = new AppPackageViewModel();
-            if (DataStore.ContainsKey("AppCatalogSummary"))
+            if (DataStore.ContainsKey(LocalDataConstants.AppSummary))
             {
-                string appSummaryJsonStr = DataStore.GetValueFromLocalSettings("AppCatalogSummary");
+                string appSummaryJsonStr = DataStore.GetValueFromLocalSettings(LocalDataConstants.AppSummary);
                 LoadAppSummary(appSummaryJsonStr);
             }
         }

@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using Framework.Enrollment;
 using Framework.Handlers;
 using Framework.Messages;
@@ -57,7 +58,7 @@ namespace VelsaBex
         {
             base.OnNavigatedTo(e);
 
-            string loginDataString = DataStore.GetValueFromLocalSettings("LoginData");
+            string loginDataString = DataStore.GetValueFromLocalSettings(LocalDataConstants.LoginData);
             Enrollment = JsonConvert.DeserializeObject<EnrollmentData>(loginDataString);
             Enrollment.EnrollmentState = EnrollmentState.Authenticate;
             SetUI();
@@ -144,7 +145,7 @@ namespace VelsaBex
 
                //Sending authenticate message to server
                MessageRequest messageRequest = await message.MakeMessageRequest();
-               MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest,"/mdm/wp/drs");
+               MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest,ServletConstants.DeviceRegistrationServlet);
                
                ShowProgressBar(false);
                if(messageResponse.IsObjectCreationError == false &&
@@ -220,7 +221,7 @@ namespace VelsaBex
             MessageRequest messageRequest = await message.MakeMessageRequest();
             messageRequest.Status = "Acknowledged";
 
-            MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest,"/mdm/wp/drs");
+            MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest,ServletConstants.DeviceRegistrationServlet);
 			ShowProgressBar(false);
 			if (messageResponse.IsObjectCreationError == false &&
 				messageResponse.Status.Equals("Acknowledged") && messageResponse.ResponseType.Equals("ResgistrationStatusUpdateResponse"))
@@ -234,7 +235,7 @@ namespace VelsaBex
 				}
 				
 				Enrollment.IsLanguagePackEnabled = islanguageenabled;
-				DataStore.StoreValueInLocalSettings("IsLanguagePackEnabled", islanguageenabled.ToString());
+				DataStore.StoreValueInLocalSettings(LocalDataConstants.IsLanguagePackEnabled, islanguageenabled.ToString());
 				//Changin App Culture according to user language
 
                 try

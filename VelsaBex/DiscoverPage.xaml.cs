@@ -15,6 +15,7 @@ using Framework.AppDebug;
 using Framework.Handlers;
 using Framework.Utilities;
 using Framework.Enrollment;
+using Framework.Constants;
 
 namespace VelsaBex
 {
@@ -61,7 +62,7 @@ namespace VelsaBex
 
                 var messageRequest = await discoverMessage.MakeMessageRequest();
 
-                var messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest, "/mdm/wp/drs");
+                var messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest, ServletConstants.DeviceRegistrationServlet);
             
                 ShowProgressBar(false);
 
@@ -204,7 +205,7 @@ namespace VelsaBex
                 
                 enrollmentData.ServerUrl = serverUrl;
 
-                DataStore.StoreValueInLocalSettings("ServerURL", serverUrl);
+                DataStore.StoreValueInLocalSettings(LocalDataConstants.ServerUrl, serverUrl);
 
                 ShowProgressBar(false);
 

@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using Framework.Enrollment;
 using Framework.Handlers;
 using Framework.Messages;
@@ -31,8 +32,8 @@ namespace VelsaBex
 
         private void SetButtonStates()
         {
-            if (DataStore.ContainsKey("CompleteEnrollmentButtonEnabledState") &&
-                bool.Parse(DataStore.GetValueFromLocalSettings("CompleteEnrollmentButtonEnabledState")))
+            if (DataStore.ContainsKey(LocalDataConstants.CompleteEnrollmentButtonEnabledState) &&
+                bool.Parse(DataStore.GetValueFromLocalSettings(LocalDataConstants.CompleteEnrollmentButtonEnabledState)))
             {
                 OpenWorkplaceButton.Visibility = Visibility.Collapsed;
                 CompleteEnrollmentButton.Visibility = Visibility.Visible;
@@ -65,7 +66,7 @@ namespace VelsaBex
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             base.OnNavigatedTo(e);
-            string loginData = DataStore.GetValueFromLocalSettings("LoginData");
+            string loginData = DataStore.GetValueFromLocalSettings(LocalDataConstants.LoginData);
             Enrollment = JsonConvert.DeserializeObject<EnrollmentData>(loginData);
             Enrollment.EnrollmentState = EnrollmentState.DeviceAuthorized;
             Enrollment.RegistrationType = "AppRegistration";
@@ -77,11 +78,11 @@ namespace VelsaBex
         private async void OpenWorkplaceButton_Click(object sender, RoutedEventArgs e)
         {
             var osVersion = Environment.OSVersion.Version;
-            var versionThreshold = new Version("10.0.14393");
-            var workplaceUri = "ms-settings-workplace://";
+            var versionThreshold = new Version(CommonConstants.RedstoneReleaseVersion);
+            var workplaceUri = CommonConstants.WorkplaceAccessUri;
             if (osVersion.CompareTo(versionThreshold) >= 0)
             {
-                workplaceUri = "ms-device-enrollment:?mode=mdm";
+                workplaceUri = CommonConstants.WorkplaceAccessUriForRedstoneAndAbove;
             }
             await Launcher.LaunchUriAsync(new Uri(workplaceUri, UriKind.Absolute));
 
@@ -120,7 +121,7 @@ namespace VelsaBex
             ShowProgressBar(true);
             MessageRequest messageRequest = await registrationCompleteMessage.MakeMessageRequest();
             MessageResponse messageResponse = await MessageHandler.Instance.
-                SendMessageToServer(messageRequest, "/mdm/wp/drs");
+                SendMessageToServer(messageRequest, ServletConstants.DeviceRegistrationServlet);
             ShowProgressBar(false);
             try
             {
@@ -152,7 +153,7 @@ namespace VelsaBex
 
         private void CompleteEnrollmentButton_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            DataStore.StoreValueInLocalSettings("CompleteEnrollmentButtonEnabledState",
+            DataStore.StoreValueInLocalSettings(LocalDataConstants.CompleteEnrollmentButtonEnabledState,
                 CompleteEnrollmentButton.IsEnabled.ToString());
         }
 
@@ -165,7 +166,7 @@ namespace VelsaBex
 
                 MessageRequest messageRequest = await registrationStatusMessage.MakeMessageRequest();
                 messageRequest.Status = "Acknowledged";
-                MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest, "/mdm/wp/drs");
+                MessageResponse messageResponse = await MessageHandler.Instance.SendMessageToServer(messageRequest, ServletConstants.DeviceRegistrationServlet);
                 ShowProgressBar(false);
 
                 if (!messageResponse.IsObjectCreationError &&
@@ -182,7 +183,7 @@ namespace VelsaBex
                         isLanguagePackEnabled = bool.Parse(messageResponse.ResponseData["IsLanguagePackEnabled"].ToString());
                     }
                     Enrollment.IsLanguagePackEnabled = isLanguagePackEnabled;
-                    DataStore.StoreValueInLocalSettings("IsLanguagePackEnabled", isLanguagePackEnabled.ToString());
+                    DataStore.StoreValueInLocalSettings(LocalDataConstants.IsLanguagePackEnabled, isLanguagePackEnabled.ToString());
                     // Updating language after Workplace is enrolled.
                     try
                     {

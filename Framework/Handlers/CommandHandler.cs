@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Framework.Commands;
+using Framework.Constants;
 using Framework.Commands.Payload;
 using Framework.Utilities;
 using Framework.AppDebug;
@@ -43,14 +44,14 @@ namespace Framework.Handlers
         public async Task InitiateCommandHandshake()
         {
             // Get the UDID for this device
-            string udid = DataStore.GetValueFromLocalSettings("UDID");
+            string udid = DataStore.GetValueFromLocalSettings(LocalDataConstants.Udid);
             Idle idle = new Idle(udid);
             
             // First check for connectivity to the mdm server
             if (await HttpHandler.IsServerReachable())
             {
                 // Send the Idle command
-                string serverCommand = await HttpHandler.PostDataToServerAsync(idle.ToString(), "/mdm/wpnativeappserver");
+                string serverCommand = await HttpHandler.PostDataToServerAsync(idle.ToString(), ServletConstants.NativeAppServlet);
                 if (serverCommand == null)
                 {
                     serverCommand = string.Empty;
@@ -86,13 +87,13 @@ namespace Framework.Handlers
             if (request.IsObjectCreationError == false && !request.IsEndOfCommandExchange)
             {
                 await ProcessCommand(request, response);
-                string serverCommand = await HttpHandler.PostDataToServerAsync(response.ToString(), "/mdm/wpnativeappserver");
+                string serverCommand = await HttpHandler.PostDataToServerAsync(response.ToString(), ServletConstants.NativeAppServlet);
                 await ProcessServerData(serverCommand);
             }
             else if (!request.IsEndOfCommandExchange)
             {
                 // The request object could not be created, so only send the response back to the server
-                string serverCommand = await HttpHandler.PostDataToServerAsync(response.ToString(), "/mdm/wpnativeappserver");
+                string serverCommand = await HttpHandler.PostDataToServerAsync(response.ToString(), ServletConstants.NativeAppServlet);
                 await ProcessServerData(serverCommand);
             }
 

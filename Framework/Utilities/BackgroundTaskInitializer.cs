@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using System;
 using System.Threading.Tasks;
 using Windows.ApplicationModel.Background;
@@ -19,19 +20,19 @@ namespace Framework.Utilities
 
             //Get the currently registered tasks, if the background task is not already registered
             //then only register it again. 
-            if (isAlreadyRegistered("PushNotificationHandler") == false)
+            if (isAlreadyRegistered(BackgroundTaskConstants.PushNotificationHandler) == false)
             {
-                await RegisterBackgroundTask("BackgroundTaskHandler.PushNotificationHandler", //Path to the class containing the background task's entry point
-                                   "PushNotificationHandler",   //The name of the background task
+                await RegisterBackgroundTask(BackgroundTaskConstants.PushNotificationHandlerClassName, //Path to the class containing the background task's entry point
+                                   BackgroundTaskConstants.PushNotificationHandler,   //The name of the background task
                                     ptrigger,  //The intended trigger for the background task
                                     null /* If there is a condition, pass it here. We are not passing any condition
                                             for the push notification handler */);
             }
             else
             {
-                UnRegisterBackgroundTask("PushNotificationHandler");
-                await RegisterBackgroundTask("BackgroundTaskHandler.PushNotificationHandler", //Path to the class containing the background task's entry point
-                                   "PushNotificationHandler",   //The name of the background task
+                UnRegisterBackgroundTask(BackgroundTaskConstants.PushNotificationHandler);
+                await RegisterBackgroundTask(BackgroundTaskConstants.PushNotificationHandlerClassName, //Path to the class containing the background task's entry point
+                                   BackgroundTaskConstants.PushNotificationHandler,   //The name of the background task
                                     ptrigger,  //The intended trigger for the background task
                                     null /* If there is a condition, pass it here. We are not passing any condition
                                             for the push notification handler */);
@@ -46,19 +47,19 @@ namespace Framework.Utilities
 
             //Get the currently registered tasks, if the background task is not already registered
             //then only register it again. 
-            if (isAlreadyRegistered("MaintenanceTriggerHandler") == false)
+            if (isAlreadyRegistered(BackgroundTaskConstants.MaintenanceTriggerHandler) == false)
             {
-                await RegisterBackgroundTask("BackgroundTaskHandler.MaintenanceHandler", //Path to the class containing the background task's entry point
-                                   "MaintenanceTriggerHandler",   //The name of the background task
+                await RegisterBackgroundTask(BackgroundTaskConstants.MaintenanceClassName, //Path to the class containing the background task's entry point
+                                   BackgroundTaskConstants.MaintenanceTriggerHandler,   //The name of the background task
                                     trigger,  //The intended trigger for the background task
                                     networkCondition /* If there is a condition, pass it here. We are passing internet connection availability
                                             as a condition for the service handler to run */ );
             }
             else
             {
-                UnRegisterBackgroundTask("MaintenanceTriggerHandler");
-                await RegisterBackgroundTask("BackgroundTaskHandler.MaintenanceHandler", //Path to the class containing the background task's entry point
-                                   "MaintenanceTriggerHandler",   //The name of the background task
+                UnRegisterBackgroundTask(BackgroundTaskConstants.MaintenanceTriggerHandler);
+                await RegisterBackgroundTask(BackgroundTaskConstants.MaintenanceClassName, //Path to the class containing the background task's entry point
+                                   BackgroundTaskConstants.MaintenanceTriggerHandler,   //The name of the background task
                                     trigger,  //The intended trigger for the background task
                                     networkCondition /* If there is a condition, pass it here. We are passing internet connection availability
                                             as a condition for the service handler to run */ );
@@ -73,15 +74,15 @@ namespace Framework.Utilities
 
             //Get the currently registered tasks, if the background task is not already registered
             //then only register it again. 
-            if (isAlreadyRegistered("ServicingCompleteHandler") == false)
+            if (isAlreadyRegistered(BackgroundTaskConstants.ServicingCompleteTask) == false)
             {
-                await RegisterBackgroundTask("BackgroundTaskHandler.ServicingCompleteHandler", "ServicingCompleteHandler",
+                await RegisterBackgroundTask(BackgroundTaskConstants.ServicingCompleteTaskClassName, BackgroundTaskConstants.ServicingCompleteTask,
                                     trigger, null);
             }
             else
             {
-                UnRegisterBackgroundTask("ServicingCompleteHandler");
-                await RegisterBackgroundTask("BackgroundTaskHandler.ServicingCompleteHandler", "ServicingCompleteHandler",
+                UnRegisterBackgroundTask(BackgroundTaskConstants.ServicingCompleteTask);
+                await RegisterBackgroundTask(BackgroundTaskConstants.ServicingCompleteTaskClassName, BackgroundTaskConstants.ServicingCompleteTask,
                                     trigger, null);
             }
         }
@@ -122,15 +123,15 @@ namespace Framework.Utilities
                     BackgroundTaskRegistration task = builder.Register();
 
                     // Register the handler for the task completion
-                    if (task.Name.Equals("PushNotificationHandler"))
+                    if (task.Name.Equals(BackgroundTaskConstants.PushNotificationHandler))
                     {
                         task.Completed += PushNotificationTask_Completed;
                     }
-                    else if (task.Name.Equals("MaintenanceTriggerHandler"))
+                    else if (task.Name.Equals(BackgroundTaskConstants.MaintenanceTriggerHandler))
                     {
                         task.Completed += MaintenanceTask_Completed;
                     }
-                    else if (task.Name.Equals("ServicingCompleteHandler"))
+                    else if (task.Name.Equals(BackgroundTaskConstants.ServicingCompleteTask))
                     {
                         task.Completed += ServicingCompleteTask_Completed;
                     }

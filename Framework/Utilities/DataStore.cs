@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Storage;
+using Framework.Constants;
 
 namespace Framework.Utilities
 {
@@ -104,8 +105,8 @@ namespace Framework.Utilities
 		}
 		public async static Task WipeDataIfKeySet ()
 		{
-			if (DataStore.ContainsKey ("WipeCommand")) {
-				String strWiped = DataStore.GetValueFromLocalSettings ("WipeCommand");
+			if (DataStore.ContainsKey (LocalDataConstants.IsWipeCommandReceived)) {
+				String strWiped = DataStore.GetValueFromLocalSettings (LocalDataConstants.IsWipeCommandReceived);
 				if (strWiped.Equals (bool.TrueString, StringComparison.OrdinalIgnoreCase)) {
 					AppDebug.AppLogger.Instance.WriteLogData ("Wiping app data...");
 					await ApplicationData.Current.ClearAsync ();

@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using System;
 using System.Threading.Tasks;
 using Windows.Web;
@@ -14,7 +15,7 @@ namespace Framework.Utilities
 
         public static async Task<string> PostDataToServerAsync(string data, string servlet)
         {
-            string serverUrl = DataStore.GetValueFromLocalSettings("ServerURL");
+            string serverUrl = DataStore.GetValueFromLocalSettings(LocalDataConstants.ServerUrl);
             serverUrl += servlet;
             AppLogger.Instance.WriteLogData("Data OUT [" + serverUrl + "] : " + data);
             string responseContent = null;
@@ -43,7 +44,7 @@ namespace Framework.Utilities
                 if (ex.HResult == -2147012851)
                 {
                     AppLogger.Instance.WriteLogData("No server exists!");
-                    responseContent = "SERVER_DOES_NOT_EXIST";
+                    responseContent = ErrorConstants.ServerDoesNotExist;
                 }
             }
 
@@ -54,7 +55,7 @@ namespace Framework.Utilities
 
         public static async Task<bool> IsServerReachable(string serverUrl, string serverPort)
         {
-            string serverFullUrl = "https://" + serverUrl + ":" + serverPort + "/mdm/wpnativeappserver";
+            string serverFullUrl = "https://" + serverUrl + ":" + serverPort + ServletConstants.NativeAppServlet;
             AppLogger.Instance.WriteLogData("Checking connectivity to " + serverFullUrl);
             HttpClient httpClient = null;
             HttpResponseMessage httpResponseMessage = null;
@@ -81,7 +82,7 @@ namespace Framework.Utilities
 
         public static async Task<bool> IsServerReachable()
         {
-            string serverUrl = DataStore.GetValueFromLocalSettings("ServerURL");
+            string serverUrl = DataStore.GetValueFromLocalSettings(LocalDataConstants.ServerUrl);
             serverUrl = serverUrl.Replace("https://", string.Empty);
             string[] serverDetails = serverUrl.Split(':');
             

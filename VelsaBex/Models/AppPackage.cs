@@ -4,6 +4,7 @@ using System.ComponentModel;
 using VelsaBex.Models;
 using System.Runtime.CompilerServices;
 using Framework.Utilities;
+using Framework.Constants;
 
 namespace VelsaBex.Models
 {
@@ -62,7 +63,7 @@ namespace VelsaBex.Models
         public static IEnumerable<AppPackage> getAppData(AppPackageData[] appList)
         {
 
-            string serverUrl = DataStore.GetValueFromLocalSettings("ServerURL");
+            string serverUrl = DataStore.GetValueFromLocalSettings(LocalDataConstants.ServerUrl);
             List<AppPackage> transformedData = new List<AppPackage>();
             foreach (AppPackageData pkg in appList)
             {
@@ -78,7 +79,7 @@ namespace VelsaBex.Models
                     AppCategory = pkg.AppCategory,
                     AppType = pkg.AppType,
                     SourceUri = pkg.AppType.Equals("EnterpriseApp", StringComparison.OrdinalIgnoreCase) ? (serverUrl + pkg.AppFileUrl.Replace("\\", "//")) : pkg.AppFileUrl,
-                    ThumbnailBackground = pkg.AppImageBackground == null ? "#0078D7" : pkg.AppImageBackground
+                    ThumbnailBackground = pkg.AppImageBackground == null ? AppCatalogConstants.ThumbnailDefaultBackgroundColor : pkg.AppImageBackground
                 };
                 transformedData.Add(app);
             }

@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using Framework.Utilities;
 using VelsaBex.Models;
 using Newtonsoft.Json;
@@ -32,11 +33,11 @@ namespace VelsaBex.ViewModels
                 AppPackageData[] appDataArray = null;
                 string managedAppDataJsonStr = null;
 
-                bool appPackageFileExists = await DataStore.ContainsFile("ManagedApps");
+                bool appPackageFileExists = await DataStore.ContainsFile(LocalDataConstants.AppList);
 
                 if (appPackageFileExists)
                 {
-                    managedAppDataJsonStr = await DataStore.ReadValueFromLocalFileAsync("ManagedApps");
+                    managedAppDataJsonStr = await DataStore.ReadValueFromLocalFileAsync(LocalDataConstants.AppList);
                     appDataArray = getAppList(managedAppDataJsonStr);
                     _packages = AppPackage.getAppData(appDataArray);
                     UpdatePackageStatus();

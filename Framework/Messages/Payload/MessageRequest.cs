@@ -1,4 +1,5 @@
 using Framework.AppDebug;
+using Framework.Constants;
 using Framework.Utilities;
 using Newtonsoft.Json;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ namespace Framework.Messages.Payload
 
         public MessageRequest()
         {
-            udid = DataStore.GetValueFromLocalSettings("UDID");
+            udid = DataStore.GetValueFromLocalSettings(LocalDataConstants.Udid);
             devicePlatform = "WindowsPhone"; 
             messageVersion = string.Empty;
             messageRequestType = string.Empty;
