@@ -129,18 +129,18 @@ namespace Framework.Commands.Payload
         {
             try
             {
-                Dictionary<string, object> CommandString = JsonConvert.DeserializeObject<Dictionary<string, object>>(cmdStr);
-                if (CommandString.Count == 0)
+                Dictionary<string, object> commandDictionary = JsonConvert.DeserializeObject<Dictionary<string, object>>(cmdStr);
+                if (commandDictionary.Count == 0)
                 {
                     IsEndOfCommandExchange = true;
                     return;
                 }
                 else
                 {
-                    commandUUID = CommandString[Constants.CommandConstants.CommandUUID].ToString();
-                    commandVersion = CommandString[Constants.CommandConstants.CommandVersion].ToString();
+                    commandUUID = commandDictionary[Constants.CommandConstants.CommandUUID].ToString();
+                    commandVersion = commandDictionary[Constants.CommandConstants.CommandVersion].ToString();
 
-                    Dictionary<String, object> cmd = JsonConvert.DeserializeObject<Dictionary<string, object>>(CommandString[Constants.CommandConstants.Command].ToString());
+                    Dictionary<String, object> cmd = JsonConvert.DeserializeObject<Dictionary<string, object>>(commandDictionary[Constants.CommandConstants.Command].ToString());
                     command.RequestType = cmd[Constants.RequestResponseConstants.RequestType].ToString();
                     if (cmd.ContainsKey(Constants.RequestResponseConstants.RequestData))
                     {
